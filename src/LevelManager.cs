@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LevelManager : MonoBehaviour
+{
+    [NonSerialized]
+    public static int current_level;
+}

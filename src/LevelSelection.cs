@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LevelSelection : MonoBehaviour
+{
+    [NonSerialized]
+    public static bool sound = true;
+}
