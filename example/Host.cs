@@ -118,14 +118,13 @@ public class Host
         this.parked.Acc = new AudioClip { name = "accelerator" };
 
         this.parked.control = new GameObject("controls");
-        this.Add<GUITexture>(this.parked.control);
+        this.car.joystickControl = this.Add<GUITexture>(this.parked.control);
         this.Add<SteeringControl>(this.parked.control).wheel = new Texture2D { name = "wheel" };
         TouchControl touchControl = this.Add<TouchControl>(this.parked.control);
         touchControl.accelerator = this.Button("accelerator", 680, 20, 100, 100);
         touchControl.brake = this.Button("brake", 560, 20, 100, 100);
         touchControl.reverse = this.Button("reverse", 440, 20, 100, 100);
         this.parked._Acc = touchControl.accelerator;
-        this.car.joystickControl = (GUITexture)this.parked.control.GetComponent(typeof(GUITexture));
 
         this.parked.timer = new GameObject("timer");
         this.Add<TextMesh>(this.parked.timer);

@@ -8,8 +8,8 @@ using Xunit;
 // Each test loads scenes and plays frames through the host, as `dotnet run --project example` does.
 public class GameTests
 {
-    // On 800 x 480: the accelerator, reverse and brake pedals, and points on the steering wheel at
-    // 0, 90, 180 and 270 degrees around its centre 160,160.
+    // On 800 x 480: the pedals, and the end screens' two buttons. The steering points lie at 0, 90,
+    // 180 and 270 degrees around the wheel's centre 160,160.
     const string Accelerator = "730 70";
     const string Reverse = "490 70";
     const string Brake = "610 70";
