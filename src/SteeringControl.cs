@@ -109,7 +109,7 @@ public class SteeringControl : MonoBehaviour
             if ((touch.phase != TouchPhase.Canceled) || (touch.phase != TouchPhase.Ended))
             {
                 // A held finger leaving the touch area lets go of the wheel. A touch inside takes
-                // over when no finger holds it.
+                // over when no finger holds it, and the wheel turns from where that touch is.
                 if ((touch.fingerId == this.fingerid) && !this.touchrect.Contains(touchpos))
                 {
                     this.fingerid = -1;
@@ -119,6 +119,8 @@ public class SteeringControl : MonoBehaviour
                 {
                     this.returning = false;
                     this.fingerid = touch.fingerId;
+                    Vector2 vector3 = touchpos - this.pivotpoint;
+                    this.angletpos1final = Mathf.Atan2(vector3.y, vector3.x) * 57.29578f;
                 }
             }
             if ((touch.phase == TouchPhase.Canceled) || (touch.phase == TouchPhase.Ended))

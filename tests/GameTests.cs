@@ -267,7 +267,8 @@ public class GameTests
     {
         Host host = Play(3, "touch 2 Began 260 160", "touch 2 Moved 160 60", "touch 2 Moved 400 60");
         Assert.Equal((-1, true), (Steering(host).fingerid, Steering(host).returning));
-        host.Frame("touch 2 Moved 160 60");
+        host.Frame("touch 2 Moved 160 260");
+        host.Frame("touch 2 Stationary 160 260");
         Assert.Equal(85f, Steering(host).finalangle);
     }
 
