@@ -270,8 +270,7 @@ public class Car_Controller : MonoBehaviour
     /// </summary>
     public virtual void Handbrake()
     {
-        bool flag = true;
-        if (Input.GetButton("Jump") || (TouchControl.handbrake == flag))
+        if (Input.GetButton("Jump") || TouchControl.handbrake)
         {
             this.braked = true;
         }

@@ -51,7 +51,6 @@ public class Car_parked : MonoBehaviour
 
     public virtual void Start()
     {
-        bool flag = true;
         // Adds four sources to the main camera: the start sound, the crash sound, a looping
         // background, and a looping accelerator that starts silent.
         this.audio_source = Camera.mainCamera.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
@@ -79,7 +78,7 @@ public class Car_parked : MonoBehaviour
         this.timeupscreen.active = false;
         this.congscreen.active = false;
         // With sound off nothing starts, and the accelerator loop never plays.
-        if (LevelSelection.sound == flag)
+        if (LevelSelection.sound)
         {
             this.audio_source.PlayOneShot(this.car_start);
             this.audio_source2.Play();
@@ -89,7 +88,6 @@ public class Car_parked : MonoBehaviour
 
     public virtual void Update()
     {
-        bool flag = true;
         // Each held touch on the accelerator adds 0.15, capped at 0.65, then 0.1 comes off every
         // frame. Held, the volume settles at 0.55. Released, it falls by 0.1 per frame.
         for (int index = 0; index < Input.touchCount; index++)
@@ -138,7 +136,7 @@ public class Car_parked : MonoBehaviour
                 PlayerData.SetLevel(PlayerData.getCurrentLevel(PlayerData.getCurrentNextLevel(LevelManager.current_level)));
             }
         }
-        else if (this._collision == flag)
+        else if (this._collision)
         {
             this.control.active = false;
             this.losescreen.active = true;
@@ -162,7 +160,7 @@ public class Car_parked : MonoBehaviour
         // Any end screen zeroes throttle, freezes camera control, and hides the timer and
         // controls. Hiding the timer also stops its count. The background and accelerator loops
         // stop too.
-        if ((((this.losescreen.active == flag) || (this.winscreen.active == flag)) || (this.timeupscreen.active == flag)) || (this.congscreen.active == flag))
+        if (this.losescreen.active || this.winscreen.active || this.timeupscreen.active || this.congscreen.active)
         {
             TouchControl.moveCar = 0;
             cameracontrol = false;
@@ -180,12 +178,11 @@ public class Car_parked : MonoBehaviour
 
     public virtual void OnCollisionEnter(Collision collision)
     {
-        bool flag = true;
         // Only objects tagged "Collision" count as a crash. The crash sound is skipped once the
         // win screen shows, and a win still outranks the crash flag in Update.
         if (collision.gameObject.tag == "Collision")
         {
-            if (LevelSelection.sound == flag)
+            if (LevelSelection.sound)
             {
                 this.audio_source2.Stop();
                 this.audio_source3.Stop();

@@ -10,10 +10,9 @@ public class GameWin : MonoBehaviour
 
     public virtual void Update()
     {
-        bool flag = true;
         if (Input.GetMouseButtonDown(0) && this.Playagain.HitTest(Input.mousePosition))
         {
-            if (LevelSelection.sound == flag)
+            if (LevelSelection.sound)
             {
                 this.audio.PlayOneShot(this.audio_clip);
             }

@@ -12,14 +12,13 @@ public class LoseScreen : MonoBehaviour
 
     public virtual void Update()
     {
-        bool flag = true;
         // Both buttons are tested on the same click. Replay reloads the current scene, and level
         // selection loads scene _levelselection.
         if (Input.GetMouseButtonDown(0))
         {
             if (this.Playagain.HitTest(Input.mousePosition))
             {
-                if (LevelSelection.sound == flag)
+                if (LevelSelection.sound)
                 {
                     this.audio.PlayOneShot(this.audio_clip);
                 }
@@ -27,7 +26,7 @@ public class LoseScreen : MonoBehaviour
             }
             if (this.Levelselection.HitTest(Input.mousePosition))
             {
-                if (LevelSelection.sound == flag)
+                if (LevelSelection.sound)
                 {
                     this.audio.PlayOneShot(this.audio_clip);
                 }

@@ -18,12 +18,11 @@ public class WinScreen : MonoBehaviour
 
     public virtual void Update()
     {
-        bool flag = true;
         if (Input.GetMouseButtonDown(0))
         {
             if (this.Playagain.HitTest(Input.mousePosition))
             {
-                if (LevelSelection.sound == flag)
+                if (LevelSelection.sound)
                 {
                     this.audio.PlayOneShot(this.audio_clip);
                 }
@@ -31,7 +30,7 @@ public class WinScreen : MonoBehaviour
             }
             if (this.NextLevel.HitTest(Input.mousePosition))
             {
-                if (LevelSelection.sound == flag)
+                if (LevelSelection.sound)
                 {
                     this.audio.PlayOneShot(this.audio_clip);
                 }
