@@ -39,13 +39,13 @@ public class SteeringControl : MonoBehaviour
         // rect so touches near the edge still count.
         if ((width > 480) || (height > 320))
         {
-            this.rect = new Rect(20f, (float)(Screen.height - 300), 280f, 280f);
-            this.touchrect = new Rect(10f, (float)(Screen.height - 315), 300f, 300f);
+            this.rect = new Rect(20f, Screen.height - 300, 280f, 280f);
+            this.touchrect = new Rect(10f, Screen.height - 315, 300f, 300f);
         }
         if ((width < 481) || (height < 321))
         {
-            this.rect = new Rect(20f, (float)(Screen.height - 165), 160f, 160f);
-            this.touchrect = new Rect(15f, (float)(Screen.height - 175), 175f, 175f);
+            this.rect = new Rect(20f, Screen.height - 165, 160f, 160f);
+            this.touchrect = new Rect(15f, Screen.height - 175, 175f, 175f);
         }
     }
 
@@ -63,7 +63,7 @@ public class SteeringControl : MonoBehaviour
             Touch touch = Input.GetTouch(index);
             // Touch y is flipped because touch input starts at the bottom-left while the GUI
             // starts at the top-left.
-            Vector2 touchpos = new Vector2(touch.position.x, (float)Screen.height - touch.position.y);
+            Vector2 touchpos = new Vector2(touch.position.x, Screen.height - touch.position.y);
             if ((touch.phase == TouchPhase.Began) && this.touchrect.Contains(touchpos))
             {
                 this.returning = false;

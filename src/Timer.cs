@@ -55,8 +55,7 @@ public class Timer : MonoBehaviour
             this.miliseconds = 0f;
         }
         this.miliseconds += Time.deltaTime * 100f;
-        int num = (int) this.miliseconds;
         // Fields are not zero-padded, e.g. "1:5:42".
-        this.timer.text = string.Empty + this.minutes + ":" + this.seconds + ":" + num;
+        this.timer.text = this.minutes + ":" + this.seconds + ":" + (int) this.miliseconds;
     }
 }
