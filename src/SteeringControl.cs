@@ -69,8 +69,8 @@ public class SteeringControl : MonoBehaviour
                 this.returning = false;
                 this.tpos1 = touchpos;
                 this.fingerid = touch.fingerId;
-                Vector2 vector = this.tpos1 - this.pivotpoint;
-                this.angletpos1 = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+                Vector2 fromPivot1 = this.tpos1 - this.pivotpoint;
+                this.angletpos1 = Mathf.Atan2(fromPivot1.y, fromPivot1.x) * Mathf.Rad2Deg;
                 if (this.angletpos1 < 0f)
                 {
                     this.angletpos1 = 360f + this.angletpos1;
@@ -82,8 +82,8 @@ public class SteeringControl : MonoBehaviour
                 if (this.touchrect.Contains(touchpos) && (touch.fingerId == this.fingerid))
                 {
                     this.tpos2 = touchpos;
-                    Vector2 vector2 = this.tpos2 - this.pivotpoint;
-                    this.angletpos2 = Mathf.Atan2(vector2.y, vector2.x) * 57.29578f;
+                    Vector2 fromPivot2 = this.tpos2 - this.pivotpoint;
+                    this.angletpos2 = Mathf.Atan2(fromPivot2.y, fromPivot2.x) * Mathf.Rad2Deg;
                     if (this.angletpos2 < 0f)
                     {
                         this.angletpos2 = 360f + this.angletpos2;
@@ -119,8 +119,8 @@ public class SteeringControl : MonoBehaviour
                 {
                     this.returning = false;
                     this.fingerid = touch.fingerId;
-                    Vector2 vector3 = touchpos - this.pivotpoint;
-                    this.angletpos1final = Mathf.Atan2(vector3.y, vector3.x) * 57.29578f;
+                    Vector2 fromPivot = touchpos - this.pivotpoint;
+                    this.angletpos1final = Mathf.Atan2(fromPivot.y, fromPivot.x) * Mathf.Rad2Deg;
                 }
             }
             if ((touch.phase == TouchPhase.Canceled) || (touch.phase == TouchPhase.Ended))

@@ -362,6 +362,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
+
         public static float Round(float f)
         {
             return (float)System.Math.Round(f);
