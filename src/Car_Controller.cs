@@ -200,13 +200,11 @@ public class Car_Controller : MonoBehaviour
         this.wheel_RR1_Trans.Rotate(((this.wheel_RR1.rpm / 60f) * 360f) * Time.deltaTime, 0f, 0f);
         // The front wheel meshes yaw to the collider's steer angle, offset by each mesh's own
         // local z angle.
-        float frontLeftAngle = this.wheel_FL.steerAngle - this.wheel_FL_Trans.localEulerAngles.z;
         Vector3 frontLeftEuler = this.wheel_FL_Trans.localEulerAngles;
-        frontLeftEuler.y = frontLeftAngle;
+        frontLeftEuler.y = this.wheel_FL.steerAngle - frontLeftEuler.z;
         this.wheel_FL_Trans.localEulerAngles = frontLeftEuler;
-        float frontRightAngle = this.wheel_FR.steerAngle - this.wheel_FR_Trans.localEulerAngles.z;
         Vector3 frontRightEuler = this.wheel_FR_Trans.localEulerAngles;
-        frontRightEuler.y = frontRightAngle;
+        frontRightEuler.y = this.wheel_FR.steerAngle - frontRightEuler.z;
         this.wheel_FR_Trans.localEulerAngles = frontRightEuler;
     }
 
@@ -244,12 +242,12 @@ public class Car_Controller : MonoBehaviour
         // currentspeed) the lock stays at highspeedsteerangle. Example: 15 m/s gives a factor of
         // 0.5, so 25 degrees.
         float speedFactor = this.rigidbody.velocity.magnitude / this.lowestSpeedAtspeed;
-        float t = Mathf.Lerp(this.lowspeedsteerangle, this.highspeedsteerangle, speedFactor);
+        float steerAngle = Mathf.Lerp(this.lowspeedsteerangle, this.highspeedsteerangle, speedFactor);
         // SteeringControl.x is finalangle / 360, in -1..1, so full lock needs a whole turn of the
         // on-screen wheel.
-        t *= ((SteeringControl) this.joystickControl.GetComponent(typeof(SteeringControl))).x;
-        this.wheel_FL.steerAngle = t;
-        this.wheel_FR.steerAngle = t;
+        steerAngle *= ((SteeringControl) this.joystickControl.GetComponent(typeof(SteeringControl))).x;
+        this.wheel_FL.steerAngle = steerAngle;
+        this.wheel_FR.steerAngle = steerAngle;
         // With no throttle the rear wheels get the deceleration torque as a brake. Any throttle
         // releases it.
         if (TouchControl.moveCar == 0)
